@@ -53,9 +53,15 @@ public class EnemyPatroler : MonoBehaviour
         // An empty target list means nothing happens.
         if(target.Length != 0)
         {
-            // cooldownTimer is only set by area patrolling and onTarget is never cleared on
-            // arrival here, so path patrols move once per waypoint and currentTarget never
-            // advances.
+            // On arrival go on to the next waypoint; cooldownTimer is only set by area patrolling
+            if (!onTarget && !agent.pathPending && agent.remainingDistance <= agent.stoppingDistance)
+            {
+                if (!agent.hasPath || agent.velocity.sqrMagnitude == 0f)
+                {
+                    onTarget = true;
+                    currentTarget++;
+                }
+            }
             if (currentCooldownTimer > 0 && onTarget)
             {
                 currentCooldownTimer -= Time.deltaTime;
