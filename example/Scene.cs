@@ -49,6 +49,7 @@ public static class Scene
         enemy.AddComponent<EnemyPatroler>();
         enemy.AddComponent<EnemyDetector>();
         GameObject area = Engine.Prefab("InvestigationArea");
+        area.tag = "InvestigationArea";
         area.AddComponent<Collider>().isTrigger = true;
         enemy.AddComponent<EnemyInvestigator>().InvestigationArea = area;
         enemy.AddComponent<EnemyHearNoise>();
@@ -56,6 +57,7 @@ public static class Scene
         EnemyShooting shooting = enemy.AddComponent<EnemyShooting>();
         shooting.firePoint = Child(enemy, "FirePoint", position + new Vector3(0f, 0.6f, 0.6f)).transform;
         shooting.bulletPrefab = Engine.Prefab("Bullet");
+        shooting.bulletPrefab.tag = "Bullet";
         shooting.bulletPrefab.AddComponent<Rigidbody>();
         shooting.layers = 1 << PlayerLayer;
         EnemyCoverManager cover = enemy.AddComponent<EnemyCoverManager>();
