@@ -17,7 +17,7 @@ public class JobTests
     }
 
     // An enemy at position looking along forward.
-    public static GameObject Enemy(GameObject enemies, Vector3 position, Vector3 forward)
+    internal static GameObject Enemy(GameObject enemies, Vector3 position, Vector3 forward)
     {
         GameObject enemy = Scene.Enemy(enemies, position);
         enemy.transform.rotation = Quaternion.LookRotation(forward, Vector3.up);
@@ -25,7 +25,7 @@ public class JobTests
     }
 
     // Steps frames until done holds, for at most the given seconds.
-    public static void RunUntil(System.Func<bool> done, float seconds)
+    internal static void RunUntil(System.Func<bool> done, float seconds)
     {
         for (int frame = 0; frame < seconds / Engine.FixedStep && !done(); frame++) Engine.Step();
     }

@@ -11,7 +11,7 @@ public class RuleTests
     }
 
     // A cover hidden from the player behind a wall, which the cover's own check sees through its collisionLayer.
-    public static Cover WalledCover(Vector3 position)
+    internal static Cover WalledCover(Vector3 position)
     {
         GameObject wall = new GameObject("Wall");
         wall.transform.position = position * 0.6f;

@@ -36,8 +36,7 @@ namespace UnityEngine
             now = 0;
             frame = 0;
             Time.timeScale = 1f;
-            Input.NextFrame();
-            Input.NextFrame();
+            Input.Clear();
         }
 
         public static void Run(float seconds)
@@ -148,7 +147,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get { return Engine.FixedStep * timeScale; } }
-        public static float time { get { return (float)Engine.now; } }
     }
 
     public static class Input
@@ -163,6 +161,12 @@ namespace UnityEngine
         {
             down.Clear();
             down.UnionWith(pressed);
+            pressed.Clear();
+        }
+
+        internal static void Clear()
+        {
+            down.Clear();
             pressed.Clear();
         }
     }

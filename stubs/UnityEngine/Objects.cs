@@ -120,7 +120,7 @@ namespace UnityEngine
             return default;
         }
 
-        internal virtual Component Clone()
+        internal Component Clone()
         {
             Component clone = (Component)MemberwiseClone();
             if (clone is MonoBehaviour behaviour) behaviour.started = false;

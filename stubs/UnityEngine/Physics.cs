@@ -28,7 +28,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Transform transform;
-        public Vector3 point;
         public float distance;
     }
 
@@ -39,7 +38,7 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
     }
 
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
 
     public static class Physics
     {
@@ -53,7 +52,7 @@ namespace UnityEngine
                 Bounds box = collider.bounds;
                 // A box that holds the ray's origin is not hit.
                 if (Near(ray.origin, box) > 0f && Entry(ray, box, out float distance) && distance <= maxDistance && distance < hitInfo.distance)
-                    hitInfo = new RaycastHit { collider = collider, transform = collider.transform, point = ray.origin + ray.direction * distance, distance = distance };
+                    hitInfo = new RaycastHit { collider = collider, transform = collider.transform, distance = distance };
             }
             return hitInfo.collider != null;
         }
