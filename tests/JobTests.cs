@@ -24,6 +24,17 @@ public class JobTests
         return enemy;
     }
 
+    // The player, with the base alerted and the logic manager's sum replaced by the cheat's.
+    internal static Cheats AlertedPlayer(float customLogicPoint)
+    {
+        GameObject player = Scene.Player();
+        player.GetComponent<CharacterMovementScript>().BaseAlerted = true;
+        Cheats cheats = player.GetComponent<Cheats>();
+        cheats.OverrideLogicManager = true;
+        cheats.customLogicPoint = customLogicPoint;
+        return cheats;
+    }
+
     // Steps frames until done holds, for at most the given seconds.
     internal static void RunUntil(System.Func<bool> done, float seconds)
     {
@@ -156,11 +167,7 @@ public class JobTests
     [Fact]
     public void EngagementApproachesForItsTimeThenTheEnemyTakesCover()
     {
-        GameObject player = Scene.Player();
-        player.GetComponent<CharacterMovementScript>().BaseAlerted = true;
-        Cheats cheats = player.GetComponent<Cheats>();
-        cheats.OverrideLogicManager = true;
-        cheats.customLogicPoint = 2f;
+        GameObject player = AlertedPlayer(2f).gameObject;
         Cover cover = RuleTests.WalledCover(new Vector3(0f, 0f, 8f));
         GameObject enemy = Enemy(Scene.Enemies(), new Vector3(0f, 0f, -12f), new Vector3(0f, 0f, -1f));
         EnemyEngegament engagement = enemy.GetComponent<EnemyEngegament>();
@@ -181,11 +188,7 @@ public class JobTests
     [Fact]
     public void EnemiesTakeTheCoverNearestTheirTargetDistanceThatNoOtherHolds()
     {
-        GameObject player = Scene.Player();
-        player.GetComponent<CharacterMovementScript>().BaseAlerted = true;
-        Cheats cheats = player.GetComponent<Cheats>();
-        cheats.OverrideLogicManager = true;
-        cheats.customLogicPoint = -8f;
+        AlertedPlayer(-8f);
         Cover near = RuleTests.WalledCover(new Vector3(-6f, 0f, 0f)), far = RuleTests.WalledCover(new Vector3(0f, 0f, 9f));
         Cover outside = Scene.Cover(new Vector3(60f, 0f, 0f)).GetComponent<Cover>();
         GameObject enemies = Scene.Enemies();

@@ -25,11 +25,7 @@ public class RuleTests
     [Fact]
     public void OverrideReplacesTheSumThenCowardnessScalesItAndZeroIsDefensive()
     {
-        GameObject player = Scene.Player();
-        player.GetComponent<CharacterMovementScript>().BaseAlerted = true;
-        Cheats cheats = player.GetComponent<Cheats>();
-        cheats.OverrideLogicManager = true;
-        cheats.customLogicPoint = 10f;
+        Cheats cheats = JobTests.AlertedPlayer(10f);
         GameObject enemy = JobTests.Enemy(Scene.Enemies(), new Vector3(0f, 0f, 10f), new Vector3(0f, 0f, 1f));
         EnemyLogicManager logic = enemy.GetComponent<EnemyLogicManager>();
         Engine.Step();
