@@ -14,6 +14,7 @@ public class EnemyCoverManager : MonoBehaviour
     [HideInInspector]
     public NavMeshAgent agent;
     private GameObject player;
+    private Cover claimedCover;
 
     // Start is called before the first frame update
     void Awake()
@@ -104,9 +105,8 @@ public class EnemyCoverManager : MonoBehaviour
         foreach (GameObject coverObject in allCovers)
         {
             Cover coverComponent = coverObject.GetComponent<Cover>();
-            // Because && binds tighter than ||, a cover already owned by this enemy always
-            // qualifies, even when unavailable or in use.
-            if (coverComponent != null && coverComponent.availableCover && !coverComponent.currentlyInUse || coverComponent.currentUser == gameObject) // Choosing whether or not the Cover is in user or not
+            // An available cover qualifies when it is free or already owned by this enemy.
+            if (coverComponent != null && coverComponent.availableCover && (!coverComponent.currentlyInUse || coverComponent.currentUser == gameObject)) // Choosing whether or not the Cover is in user or not
             {
                 // Lower wins. For example, a distance of 12 with a target of 4 and a logicPoint of
                 // 2 gives (8+20)/10 = 2.8. The logicPoint term is the same for every cover, so it
@@ -123,8 +123,13 @@ public class EnemyCoverManager : MonoBehaviour
         if (selectedCover != null)
         {
             Cover selectedCoverComponent = selectedCover.GetComponent<Cover>();
-            // The claim is never released here, so other enemies keep skipping this cover while
-            // this one also holds its earlier ones.
+            // Releasing the cover claimed before, so other enemies can take it
+            if (claimedCover != null)
+            {
+                claimedCover.currentlyInUse = false;
+                claimedCover.currentUser = null;
+            }
+            claimedCover = selectedCoverComponent;
             selectedCoverComponent.currentlyInUse = true; // Marking it as used
             selectedCoverComponent.currentUser = gameObject; // Marking this object as user
             agent.SetDestination(selectedCover.transform.position);

@@ -188,8 +188,9 @@ public class JobTests
     [Fact]
     public void EnemiesTakeTheCoverNearestTheirTargetDistanceThatNoOtherHolds()
     {
-        AlertedPlayer(-8f);
+        GameObject player = AlertedPlayer(-8f).gameObject;
         Cover near = RuleTests.WalledCover(new Vector3(-6f, 0f, 0f)), far = RuleTests.WalledCover(new Vector3(0f, 0f, 9f));
+        Cover spare = RuleTests.WalledCover(new Vector3(18f, 0f, 0f));
         Cover outside = Scene.Cover(new Vector3(60f, 0f, 0f)).GetComponent<Cover>();
         GameObject enemies = Scene.Enemies();
         GameObject first = Enemy(enemies, new Vector3(0f, 0f, -10f), new Vector3(0f, 0f, -1f));
@@ -206,6 +207,13 @@ public class JobTests
         Assert.True(far.currentUser == first && near.currentUser == second);
         Assert.Equal(0f, Vector3.Distance(first.transform.position, far.transform.position), 3);
         Assert.Equal(0f, Vector3.Distance(second.transform.position, near.transform.position), 3);
+        // The player steps aside and sees the far cover: the first enemy leaves it, for the spare
+        // one now 12 from him, and frees it.
+        player.transform.position = new Vector3(6f, 0f, 0f);
+        Engine.Run(8f);
+        Assert.True(spare.currentUser == first && near.currentUser == second);
+        Assert.False(far.currentlyInUse);
+        Assert.Equal(0f, Vector3.Distance(first.transform.position, spare.transform.position), 3);
     }
 
     // Where the fire point stands in its enemy's own frame.
