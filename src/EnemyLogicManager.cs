@@ -83,7 +83,7 @@ public class EnemyLogicManager : MonoBehaviour
         DEBUG();
         General();
 
-        if (!eD.playerDetected) // Investigation Checker
+        if (!eD.playerDetected && !cMS.BaseAlerted) // Investigation Checker
         {
             // Investigation starts once suspicion passes lookTime, and investigationCompleted
             // stops it from restarting every frame. fov.target must be set or the call fails.
@@ -92,12 +92,12 @@ public class EnemyLogicManager : MonoBehaviour
                 eP.enabled = false;
                 eP.agent.isStopped = true;
                 eI.Investigate(fov.target);
-                // Returning leaves the patroler disabled and stopped until the investigation
-                // completes.
+                // The agent is stopped for this frame only; the patroler stays disabled until the
+                // investigation completes.
                 return;
             }
             eP.agent.isStopped = false;
-            eP.enabled = true;
+            eP.enabled = eI.investigationCompleted;
         }
     }
 

@@ -125,9 +125,13 @@ public class JobTests
     public void InvestigationWalksIntoAnAreaAtThePlayerAndDestroysItOnArrival()
     {
         GameObject player = Scene.Player();
-        // A blind enemy right behind the player, so only the shot's noise drains its timer.
-        GameObject enemy = Enemy(Scene.Enemies(), new Vector3(0f, 0f, -1.5f), new Vector3(0f, 0f, -1f));
+        // A blind enemy right behind the player, so only the shot's noise drains its timer, walking
+        // its path away from him; the patroler must not take the agent back during the investigation.
+        GameObject enemies = Scene.Enemies();
+        GameObject enemy = Enemy(enemies, new Vector3(0f, 0f, -1.5f), new Vector3(0f, 0f, -1f));
         enemy.GetComponent<FieldOfView>().radius = 0f;
+        enemy.GetComponent<EnemyPatroler>().isPathPatrolling = true;
+        enemy.GetComponent<EnemyPatroler>().target = new[] { Scene.Child(enemies, "Waypoint", new Vector3(0f, 0f, -30f)) };
         Input.Press("Fire1");
         RunUntil(() => GameObject.FindWithTag("InvestigationArea") != null, 3f);
         GameObject area = GameObject.FindWithTag("InvestigationArea");
