@@ -21,6 +21,8 @@ public class EnemyShooting : MonoBehaviour
     public float recoil = 0.2f;
     private GameObject enemyAimTarget;
     private AudioSource src;
+    private Vector3 firePointOrigin;
+    private bool reloading;
     public AudioClip enemyShotSound1;
 
     // Start is called before the first frame update
@@ -31,6 +33,7 @@ public class EnemyShooting : MonoBehaviour
         FOV = GetComponent<FieldOfView>();
         cheats = GameObject.FindWithTag("Player").GetComponent<Cheats>();
         enemyAimTarget = GameObject.FindWithTag("EnemyAimTarget");
+        firePointOrigin = firePoint.localPosition;
     }
     void FixedUpdate()
     {
@@ -39,8 +42,6 @@ public class EnemyShooting : MonoBehaviour
         {
             if (!cheats.EnemiesNoRecoil)
             {
-                // The offset is written onto firePoint permanently, so it drifts and accumulates
-                // across shots.
                 Recoil();
             }
             
@@ -51,10 +52,8 @@ public class EnemyShooting : MonoBehaviour
         }
         
         // Reload if out of ammo
-        if (ammoInMagazine <= 0)
+        if (ammoInMagazine <= 0 && !reloading)
         {
-            // A new coroutine starts every fixed step while the magazine is empty, so several
-            // reloads overlap; the first one to finish refills the magazine.
             StartCoroutine(Reload());
         }
 
@@ -73,6 +72,7 @@ public class EnemyShooting : MonoBehaviour
         float recoilOffset1 = Random.Range(-recoil, recoil);
         float recoilOffset2 = Random.Range(-recoil, recoil);
 
+        firePoint.localPosition = firePointOrigin;
         firePoint.position = new Vector3(firePoint.position.x+recoilOffset1, firePoint.position.y+recoilOffset2, firePoint.position.z);
     }
 
@@ -108,8 +108,10 @@ public class EnemyShooting : MonoBehaviour
     // Reload Corotine
     public IEnumerator Reload()
     {
+        reloading = true;
         yield return new WaitForSeconds(reloadTime);
         ammoInMagazine = magazineSize;
+        reloading = false;
     }
     
 }

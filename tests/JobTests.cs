@@ -221,7 +221,7 @@ public class JobTests
     }
 
     // Where the fire point stands in its enemy's own frame.
-    static Vector3 FirePointOffset(GameObject enemy)
+    internal static Vector3 FirePointOffset(GameObject enemy)
     {
         return Quaternion.Inverse(enemy.transform.rotation) * (enemy.GetComponent<EnemyShooting>().firePoint.position - enemy.transform.position);
     }

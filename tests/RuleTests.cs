@@ -119,17 +119,22 @@ public class RuleTests
     }
 
     [Fact]
-    public void MagazineEmptiesThenReloadsAfterReloadTime()
+    public void MagazineEmptiesThenReloadsOnceAfterReloadTimeAndRecoilDoesNotDrift()
     {
         GameObject player = Scene.Player();
         player.GetComponent<Cheats>().GodMode = true;
         AudioSource sound = player.GetComponent<AudioSource>();
-        JobTests.Enemy(Scene.Enemies(), new Vector3(0f, 0f, 8f), new Vector3(0f, 0f, -1f));
+        GameObject enemy = JobTests.Enemy(Scene.Enemies(), new Vector3(0f, 0f, 8f), new Vector3(0f, 0f, -1f));
         JobTests.RunUntil(() => sound.clipsPlayed == 30, 15f);
         Assert.Equal(30, sound.clipsPlayed);
         Engine.Run(2.9f);
         Assert.Equal(30, sound.clipsPlayed);
         Engine.Run(0.2f);
         Assert.Equal(31, sound.clipsPlayed);
+        // The next magazine holds 30 shots too, and recoil stays within its range of the fire point.
+        JobTests.RunUntil(() => sound.clipsPlayed == 60, 7f);
+        Engine.Run(2.9f);
+        Assert.Equal(60, sound.clipsPlayed);
+        Assert.InRange(Vector3.Distance(JobTests.FirePointOffset(enemy), new Vector3(0f, 0.6f, 0.6f)), 0.001f, 0.3f);
     }
 }

@@ -157,7 +157,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        internal Vector3 localPosition;
+        public Vector3 localPosition;
         internal Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1f, 1f, 1f);
         internal readonly List<Transform> children = new List<Transform>();
