@@ -28,10 +28,9 @@ public class Cheats : MonoBehaviour
         // component is enabled.
         Time.timeScale = timeScale;
 
-        // God mode is only ever switched on here; clearing the toggle does not turn it back off.
-        if (GodMode && health != null)
+        if (health != null)
         {
-            health.GodMode = true;
+            health.GodMode = GodMode;
         }
 
         // Re-queried every frame so spawned and destroyed enemies are picked up, at the cost of a

@@ -17,9 +17,8 @@ public class EnemyHealth : MonoBehaviour
     public void TakeDamage(int damage)
     {
         currentHealth -= damage;
-        // Overkill and repeated hits at zero or below all call Die; Destroy happens at end of
-        // frame, so extra hits that frame can spawn more corpses.
-        if(currentHealth <= 0)
+        // Only the hit that ends its health calls Die, as Destroy waits for the end of the frame
+        if(currentHealth <= 0 && currentHealth + damage > 0)
         {
             Die();
         }
