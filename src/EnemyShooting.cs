@@ -69,11 +69,11 @@ public class EnemyShooting : MonoBehaviour
     private void Recoil()
     {
         // Setting the init of the firepoint position so the raycast is always at its imposed position. Since recoil is randomized it should be adjusted in real time
-        float recoilOffset1 = Random.Range(-recoil, recoil);
-        float recoilOffset2 = Random.Range(-recoil, recoil);
+        float recoilOffsetX = Random.Range(-recoil, recoil);
+        float recoilOffsetY = Random.Range(-recoil, recoil);
 
         firePoint.localPosition = firePointOrigin;
-        firePoint.position = new Vector3(firePoint.position.x+recoilOffset1, firePoint.position.y+recoilOffset2, firePoint.position.z);
+        firePoint.position = new Vector3(firePoint.position.x+recoilOffsetX, firePoint.position.y+recoilOffsetY, firePoint.position.z);
     }
 
     private void AimAtPlayer()
